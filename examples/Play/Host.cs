@@ -17,11 +17,10 @@ public static class Host
     static float sceneStart;
     static bool logoShown;
 
-    /// <summary>Builds the title scene, plays its first frame, then loads scene if one is given.</summary>
+    /// <summary>Builds the title scene, then loads scene if one is given; each plays its first frame.</summary>
     public static string Start(string scene)
     {
         Load("Title");
-        Frame();
         return scene == null ? Status() : Do("scene " + scene);
     }
 
@@ -31,6 +30,7 @@ public static class Host
         logoShown = false;
         sceneStart = Time.time;
         Scenes.Load(scene);
+        Frame();
     }
 
     public static void Frame()

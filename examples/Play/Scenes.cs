@@ -154,7 +154,9 @@ public static class Scenes
         var ground = Obj("Ground", 0, 0);
         ground.tag = "moku";
         Box(ground, 6, 0.2f);
-        ground.AddComponent<Platform>().effectObject = Effect("LandEffect");
+        var land = ground.AddComponent<Platform>();
+        land.effectObject = Effect("LandEffect");
+        land.jumpForce = 7;
 
         var level = Obj("LevelGenerator").AddComponent<LevelGenerator>();
         level.PlayerPos = player.transform;
