@@ -1,7 +1,6 @@
 // The host's part of scene loading: builds each scene in code, the way the engine would load it,
 // from the real scripts with their public fields set as the inspector would. Sprites and clips
 // are blank placeholders.
-using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;

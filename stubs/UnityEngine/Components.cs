@@ -116,10 +116,10 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene() => new Scene { name = active };
 
-        /// <summary>Every object not kept by DontDestroyOnLoad goes; the host then builds the scene.</summary>
+        /// <summary>Every object and prefab not kept by DontDestroyOnLoad goes; the host then builds the scene.</summary>
         public static void LoadScene(string sceneName)
         {
-            foreach (var g in Engine.objects.Where(g => g.transform.parent == null && !g.kept && g.inScene).ToList()) Engine.Remove(g);
+            foreach (var g in Engine.objects.Where(g => g.transform.parent == null && !g.kept).ToList()) Engine.Remove(g);
             active = sceneName;
         }
     }
