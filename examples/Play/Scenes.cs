@@ -170,7 +170,7 @@ public static class Scenes
             moku.tag = "moku";
             moku.AddComponent<SpriteRenderer>();
             Box(moku, 1.2f - i * 0.05f, 0.2f);
-            moku.AddComponent<Platform>().effectObject = ground.GetComponent<Platform>().effectObject;
+            moku.AddComponent<Platform>().effectObject = land.effectObject;
             if (i % 2 == 1) moku.AddComponent<Move>().c = new Color(1, 0.6f, 0.6f);
             if (i == 6) moku.AddComponent<KireruAuto>();
             level.platformPrefab[i] = moku;

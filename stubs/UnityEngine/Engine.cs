@@ -110,8 +110,6 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Scripts() => Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
 
-        static bool Simulated(Collider2D c) => c.GetComponent<Rigidbody2D>()?.simulated == true;
-
         /// <summary>Gravity and velocity move the simulated bodies; colliders that start to overlap
         /// get OnTriggerEnter2D or OnCollisionEnter2D. Nothing is pushed apart.</summary>
         static void Physics()
@@ -123,12 +121,13 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)rb.velocity * FixedStep;
             }
             var cols = live.SelectMany(g => g.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+            var simulated = cols.Where(c => c.GetComponent<Rigidbody2D>()?.simulated == true).ToHashSet();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider2D a = cols[i], b = cols[j];
-                    if (a.gameObject == b.gameObject || !(Simulated(a) || Simulated(b)) || !a.Overlaps(b)) continue;
+                    if (a.gameObject == b.gameObject || !(simulated.Contains(a) || simulated.Contains(b)) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     if (contacts.Contains((a, b))) continue;
                     if (a.isTrigger || b.isTrigger)
