@@ -152,8 +152,8 @@ using UnityEngine.UI;
         Vector2 velocity = rb.velocity;
         if (BalloonBool)
         {
-            // Every step queues another call; the first to fire clears the flag and the guard in
-            // BalloonBoolToFalse makes the rest no-ops.
+            // Every step queues another call; the first to fire clears the flag and cancels the
+            // rest.
             Invoke("BalloonBoolToFalse", BalloonBoolPower);
             if(transform.position.y < beforePosY)
             {
@@ -482,6 +482,7 @@ using UnityEngine.UI;
     {
         if (BalloonBool)
         {
+            CancelInvoke("BalloonBoolToFalse");
             CoolDownObject.SetActive(false);
             coolImg.fillAmount = 1f;
             BalloonBool = false;
@@ -493,6 +494,7 @@ using UnityEngine.UI;
     {
         if (KamenBool)
         {
+            CancelInvoke("KamenBoolToFalse");
             //effectのインスタンス化
             Instantiate(ItemEffect[5], transform.position, Quaternion.identity);
 
@@ -520,6 +522,7 @@ using UnityEngine.UI;
     {
         if (RoketBool)
         {
+            CancelInvoke("RoketBoolToFalse");
             rb.simulated = true;
             CoolDownObject.SetActive(false);
             coolImg.fillAmount = 1f;
@@ -541,6 +544,7 @@ using UnityEngine.UI;
     {
         if (KutuBool)
         {
+            CancelInvoke("KutuBoolToFalse");
             coolImg.fillAmount = 1f;
             CoolDownObject.SetActive(false);
             KutuPower = 1.0f;
@@ -555,6 +559,7 @@ using UnityEngine.UI;
     {
         if (TimeStopBool)
         {
+            CancelInvoke("TimeStopBoolToFalse");
             CoolDownObject.SetActive(false);
             coolImg.fillAmount = 1f;
             GameObject[] objects = GameObject.FindGameObjectsWithTag("moku");

@@ -111,6 +111,9 @@ public class RuleTests : PlayTest
         Assert.Equal((0.7f, -0.38f, 0.52f, 0f), (P.c2d.size.x, P.c2d.offset.y, P.cc2d.radius, P.cc2d.offset.y));
         Assert.Equal(1f, P.KutuPower);
         Assert.Equal(P.CharacterImages.Take(3), (Sprite[])Field(P, "PexCharacterImages"));
+        Give("balloon");
+        Host.Run(1);
+        Assert.True(P.KamenBool);
     }
 
     [Fact]
@@ -125,6 +128,9 @@ public class RuleTests : PlayTest
         Host.Run(8.1f);
         Assert.Equal(1, move.speed);
         Assert.False((bool)Field(P, "TimeStopBool"));
+        Give("timestop");
+        Host.Run(1);
+        Assert.Equal(0, move.speed);
     }
 
     [Fact]

@@ -64,8 +64,7 @@ namespace UnityEngine
             }
             foreach (var i in invokes.Where(i => i.at <= Time.time).ToList())
             {
-                invokes.Remove(i);
-                if (i.owner) Call(i.owner, i.method);
+                if (invokes.Remove(i) && i.owner) Call(i.owner, i.method);
             }
             foreach (var d in destroys.Where(d => d.at <= Time.time).ToList())
             {
