@@ -44,8 +44,8 @@ public class SoundManager : MonoBehaviour {
     }
 
     void FixedUpdate () {
-        // While a button clip is assigned, this returns at once and no music logic runs.
-        if (BtnSE)
+        // Without an AudioSource there is nothing to play, so no music logic runs.
+        if (!asources)
         {
             return;
        }

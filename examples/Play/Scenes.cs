@@ -65,6 +65,7 @@ public static class Scenes
         sound.normal = new AudioClip("normal");
         sound.battle = new AudioClip("battle");
         sound.pvp = new AudioClip("pvp");
+        sound.BtnSE = new AudioClip("button");
         Obj("BKManager").AddComponent<AudioSource>();
 
         var music = Ui("MusicSwitch");
