@@ -12,9 +12,8 @@ public class SwitchAnimation : MonoBehaviour {
     void Start()
     {
         t = GetComponent<Toggle>();
-        // The toggle follows whether the BGMManager object is active, and the animator follows
-        // whether its AudioSource is enabled.
-        t.isOn = GameObject.Find("BGMManager").GetComponent<AudioSource>().gameObject.activeSelf;
+        // The toggle and the animator follow whether the BGMManager's AudioSource is enabled.
+        t.isOn = GameObject.Find("BGMManager").GetComponent<AudioSource>().enabled;
         this.animator.SetBool("On", GameObject.Find("BGMManager").GetComponent<AudioSource>().enabled == false);
     }
 

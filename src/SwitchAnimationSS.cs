@@ -13,7 +13,7 @@ public class SwitchAnimationSS : MonoBehaviour
     {
         t = GetComponent<Toggle>();
         // Same as the music switch, but for the object named "BKManager".
-        t.isOn = GameObject.Find("BKManager").GetComponent<AudioSource>().gameObject.activeSelf;
+        t.isOn = GameObject.Find("BKManager").GetComponent<AudioSource>().enabled;
         this.animator.SetBool("On", GameObject.Find("BKManager").GetComponent<AudioSource>().enabled == false);
     }
 

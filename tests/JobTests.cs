@@ -172,6 +172,10 @@ public class JobTests : PlayTest
         Host.Do("toggle music");
         Assert.True(Find<AudioSource>("BGMManager").enabled);
         Assert.False(Find<Animator>("MusicSwitch").GetBool("On"));
+        Host.Do("toggle music");
+        Host.Do("scene Title");
+        Assert.False(Find<Toggle>("MusicSwitch").isOn);
+        Assert.False(Find<AudioSource>("BGMManager").enabled);
     }
 
     [Fact]
