@@ -342,8 +342,7 @@ using UnityEngine.UI;
         {
             if (Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY) > N)
             {
-                // ToInt16 overflows for heights beyond 32767.
-                PlayerPrefs.SetInt("highscore", Mathf.FloorToInt(System.Convert.ToInt16(GameObject.Find("PointText").GetComponent<PointController>().playerPosY)));
+                PlayerPrefs.SetInt("highscore", Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY));
                 GameOver.text = PlayerPrefs.GetInt("highscore").ToString();
                 HighScoreImage.SetActive(true);
             }

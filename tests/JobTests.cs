@@ -105,17 +105,17 @@ public class JobTests : PlayTest
     public void J7_Death_SavesANewBestAndHalvesTheMusic()
     {
         Host.Start("Start");
-        Host.Run(0.5f);
+        P.transform.position = new Vector3(0, 40.75f);
+        Host.Frame();
         P.transform.position = new Vector3(0, Camera.main.transform.position.y - 7);
         Host.Frame();
         Assert.Equal("down", P.SE.played.Single().name);
         Assert.False(P.Walls[0].activeSelf || P.Walls[1].activeSelf || P.pauseButton.activeSelf);
         Host.Run(1.1f);
         Assert.Equal(0.5f, Find<AudioSource>("BGMManager").volume);
-        int best = PlayerPrefs.GetInt("highscore"), height = (int)Find<PointController>("PointText").playerPosY;
-        Assert.InRange(best, System.Math.Max(1, height), height + 1);
+        Assert.Equal(40, PlayerPrefs.GetInt("highscore"));
         Assert.True(P.HighScoreImage.activeSelf);
-        Assert.Equal(best.ToString(), P.GameOver.text);
+        Assert.Equal("40", P.GameOver.text);
     }
 
     [Fact]
