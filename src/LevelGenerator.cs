@@ -251,10 +251,10 @@ public class LevelGenerator : MonoBehaviour {
                 { //25メートル
                     PexIn("0", "50", "0", "40", "30");
                 }
-                else if (PlayerPos.position.y > 0)
+                else
                 { //0メートル
-                    // At a height of zero or below no band matches, so the odds from the last call
-                    // are used; if PexIn has never run, nakami is null and MadeItem throws.
+                    // Heights of zero or below use this lowest band too, so nakami is always set
+                    // before MadeItem.
                     PexIn("0", "20", "0", "30", "50");
                 }
             }
@@ -293,7 +293,7 @@ public class LevelGenerator : MonoBehaviour {
                 {
                     PexIn("0", "50", "0", "40", "30");
                 }
-                else if (PlayerPos.position.y > 0)
+                else
                 {
                     PexIn("0", "20", "0", "30", "50");
                 }

@@ -199,7 +199,7 @@ using UnityEngine.UI;
         //かまたん
         if (KamenBool)
         {
-            CoolDownFunction(10f);
+            CoolDownFunction(TimeKamen);
 
             if (KamenLowSpeed)
             {
@@ -228,7 +228,7 @@ using UnityEngine.UI;
 
         if (TimeStopBool)
         {
-            CoolDownFunction(10f);
+            CoolDownFunction(TimeTime);
             Invoke("TimeStopBoolToFalse", TimeTime);
 
             // Only objects present now are frozen; platforms spawned during the stop keep moving.
@@ -450,8 +450,7 @@ using UnityEngine.UI;
             Instantiate(ItemEffect[0], col.transform.position, Quaternion.identity);
             var roket = Instantiate(ItemEffect[4], transform.position, Quaternion.identity);
             roket.transform.parent = this.transform;
-            // EulerAngles takes radians, so -90 here is not a quarter turn.
-            roket.transform.localRotation = Quaternion.EulerAngles(-90, 0f, 0);
+            roket.transform.localRotation = Quaternion.Euler(-90, 0f, 0);
             RoketBool = true;
             Destroy(col.gameObject);
         }
@@ -601,8 +600,8 @@ using UnityEngine.UI;
 
     void ResetItemSprite(GameObject o)
     {
-        // Hides the first three item icons, so o must be one of those three.
-        for (int i = 0; i < 3; i++)
+        // Hides every item icon, then shows o.
+        for (int i = 0; i < itemObjects.Length; i++)
         {
             itemObjects[i].SetActive(false);
         }

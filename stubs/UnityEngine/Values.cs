@@ -45,9 +45,6 @@ namespace UnityEngine
                 euler = new Vector3(x, y, z),
             };
         }
-
-        /// <summary>The same as Euler, with the angles in radians.</summary>
-        public static Quaternion EulerAngles(float x, float y, float z) => Euler(x * 180 / MathF.PI, y * 180 / MathF.PI, z * 180 / MathF.PI);
     }
 
     public struct Color
