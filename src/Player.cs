@@ -19,10 +19,10 @@ using UnityEngine.UI;
     public GameObject Muteki;
     public float movementSpeed = 0.1f;
 
-    Sprite[] PexCharacterImages;
+    Sprite[] currentCharacterImages;
     public Sprite[] CharacterImages;
     public bool BalloonBool;
-    bool RoketBool;
+    bool RocketBool;
     float BalloonBoolPower = 10f;
     public bool KutuBool;
     public float KutuPower = 1f;
@@ -69,8 +69,8 @@ using UnityEngine.UI;
     public GameObject ReviewWindowObj;
 
     bool katamari;
-    int E;
-    int N;
+    int highScore2;
+    int highScore;
     bool die;
 
     bool playDieSE;
@@ -87,12 +87,12 @@ using UnityEngine.UI;
         coolImg = CoolDownImage.GetComponent<Image>();
         CoolDownObject.SetActive(false);
         // Sprites in order: 0 falling, 1 landing frame, 2 rising; mask form swaps in 3 to 5.
-        PexCharacterImages = new Sprite[] { CharacterImages[0], CharacterImages[1], CharacterImages[2] };
+        currentCharacterImages = new Sprite[] { CharacterImages[0], CharacterImages[1], CharacterImages[2] };
 
         // Best heights for mode 0 and the other mode, read once; the comparisons in DieFunction
         // use these snapshots.
-        N = PlayerPrefs.GetInt("highscore");
-        E = PlayerPrefs.GetInt("highscore2");
+        highScore = PlayerPrefs.GetInt("highscore");
+        highScore2 = PlayerPrefs.GetInt("highscore2");
     }
 
     IEnumerator AdWait()
@@ -111,9 +111,9 @@ using UnityEngine.UI;
             // platforms.
             c2d.enabled = true;
 
-            if(!downBool && !RoketBool)
+            if(!downBool && !RocketBool)
             {
-                StartCoroutine(ChangSprite());
+                StartCoroutine(ChangeSprite());
             }
         }
         if (transform.position.y > beforePosY)
@@ -123,9 +123,9 @@ using UnityEngine.UI;
             {
                 downBool = false;
             }
-            if (!RoketBool)
+            if (!RocketBool)
             {
-                GetComponent<SpriteRenderer>().sprite = PexCharacterImages[2];
+                GetComponent<SpriteRenderer>().sprite = currentCharacterImages[2];
             }
         }
 
@@ -133,11 +133,11 @@ using UnityEngine.UI;
 
 
 
-    IEnumerator ChangSprite()
+    IEnumerator ChangeSprite()
     {
-        GetComponent<SpriteRenderer>().sprite = PexCharacterImages[1];
+        GetComponent<SpriteRenderer>().sprite = currentCharacterImages[1];
         yield return new WaitForSeconds(0.1f);
-        GetComponent<SpriteRenderer>().sprite = PexCharacterImages[0];
+        GetComponent<SpriteRenderer>().sprite = currentCharacterImages[0];
         downBool = true;
     }
 
@@ -178,11 +178,11 @@ using UnityEngine.UI;
         }
 
         //ロケット処理
-        if (RoketBool)
+        if (RocketBool)
         {
-            GetComponent<SpriteRenderer>().sprite = PexCharacterImages[2];
+            GetComponent<SpriteRenderer>().sprite = currentCharacterImages[2];
             CoolDownFunction(2f);
-            Invoke("RoketBoolToFalse", TimeRocket);
+            Invoke("RocketBoolToFalse", TimeRocket);
 
             // The first rocket step freezes physics for 0.1 s; after that the player is moved by
             // hand at 10 units/s up.
@@ -209,7 +209,7 @@ using UnityEngine.UI;
             KutuPower = HenSinKutuPower;
 
             // A new array each step; it is put back only in KamenBoolToFalse.
-            PexCharacterImages = new Sprite[] { CharacterImages[3], CharacterImages[4], CharacterImages[5] };
+            currentCharacterImages = new Sprite[] { CharacterImages[3], CharacterImages[4], CharacterImages[5] };
             // c2d2 is enabled for 0.1 s once per mask pickup; katamari stops it being retriggered.
             if (!katamari)//かまたん初回時無敵
             {
@@ -340,7 +340,7 @@ using UnityEngine.UI;
         // "highscore2".
         if (GameObject.Find("PointText").GetComponent<PointController>().num == 0)
         {
-            if (Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY) > N)
+            if (Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY) > highScore)
             {
                 PlayerPrefs.SetInt("highscore", Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY));
                 GameOver.text = PlayerPrefs.GetInt("highscore").ToString();
@@ -359,7 +359,7 @@ using UnityEngine.UI;
                         PlayerPrefs.SetInt("reviewloseCounter", 0);
                     }
                 }
-                After5sShowAD();
+                ShowAdAfterLoss();
 
                 StopButton.SetActive(true);
                 GameOver.text = string.Empty;
@@ -368,7 +368,7 @@ using UnityEngine.UI;
         else
         {
 
-            if (Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY) > E)
+            if (Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY) > highScore2)
             {
                 PlayerPrefs.SetInt("highscore2", Mathf.FloorToInt(GameObject.Find("PointText").GetComponent<PointController>().playerPosY));
                 GameOver.text = PlayerPrefs.GetInt("highscore2").ToString();
@@ -386,7 +386,7 @@ using UnityEngine.UI;
                         PlayerPrefs.SetInt("reviewloseCounter", 0);
                     }
                 }
-                After5sShowAD();
+                ShowAdAfterLoss();
 
                 StopButton.SetActive(true);
                 GameOver.text = string.Empty;
@@ -398,7 +398,7 @@ using UnityEngine.UI;
     /// Shows an interstitial after more than three counted losses, or at any time once the 120 s
     /// wait is done.
     /// </summary>
-    void After5sShowAD()
+    void ShowAdAfterLoss()
     {
         // With no ad manager in the scene, the lose counter is not advanced.
         if (GameObject.Find("ADMANAGER") == null) return;
@@ -448,10 +448,10 @@ using UnityEngine.UI;
         {
             ResetItemSprite(itemObjects[3]);
             Instantiate(ItemEffect[0], col.transform.position, Quaternion.identity);
-            var roket = Instantiate(ItemEffect[4], transform.position, Quaternion.identity);
-            roket.transform.parent = this.transform;
-            roket.transform.localRotation = Quaternion.Euler(-90, 0f, 0);
-            RoketBool = true;
+            var rocket = Instantiate(ItemEffect[4], transform.position, Quaternion.identity);
+            rocket.transform.parent = this.transform;
+            rocket.transform.localRotation = Quaternion.Euler(-90, 0f, 0);
+            RocketBool = true;
             Destroy(col.gameObject);
         }
 
@@ -506,7 +506,7 @@ using UnityEngine.UI;
             cc2d.offset = new Vector2(0, 0f);
             cc2d.radius = 0.52f;
 
-            PexCharacterImages = new Sprite[] { CharacterImages[0], CharacterImages[1], CharacterImages[2] };
+            currentCharacterImages = new Sprite[] { CharacterImages[0], CharacterImages[1], CharacterImages[2] };
             KamenBool = false;
             katamari = false;
         }
@@ -516,15 +516,15 @@ using UnityEngine.UI;
     /// Re-enabling physics before clearing the flag stops the player staying frozen after the
     /// rocket.
     /// </summary>
-    void RoketBoolToFalse()
+    void RocketBoolToFalse()
     {
-        if (RoketBool)
+        if (RocketBool)
         {
-            CancelInvoke("RoketBoolToFalse");
+            CancelInvoke("RocketBoolToFalse");
             rb.simulated = true;
             CoolDownObject.SetActive(false);
             coolImg.fillAmount = 1f;
-            RoketBool = false;
+            RocketBool = false;
         }
         // After a rocket, a 0.7 s slow fall softens the drop back into normal gravity.
         if (gravityBool)

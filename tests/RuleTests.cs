@@ -110,7 +110,7 @@ public class RuleTests : PlayTest
         Assert.False(P.KamenBool || P.c2d2.enabled);
         Assert.Equal((0.7f, -0.38f, 0.52f, 0f), (P.c2d.size.x, P.c2d.offset.y, P.cc2d.radius, P.cc2d.offset.y));
         Assert.Equal(1f, P.KutuPower);
-        Assert.Equal(P.CharacterImages.Take(3), (Sprite[])Field(P, "PexCharacterImages"));
+        Assert.Equal(P.CharacterImages.Take(3), (Sprite[])Field(P, "currentCharacterImages"));
         Give("balloon");
         Host.Run(1);
         Assert.True(P.KamenBool);

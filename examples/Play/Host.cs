@@ -119,7 +119,7 @@ public static class Host
             var p = player.GetComponent<Player>();
             var items = new[] { "muteki", "balloon", "timestop", "kutu", "roket", "flag" }
                 .SelectMany(t => GameObject.FindGameObjectsWithTag(t).Select(g => $"{t}({F(g.transform.position.x)},{F(g.transform.position.y)})"));
-            var powers = new[] { "BalloonBool", "KutuBool", "KamenBool", "RoketBool", "TimeStopBool" }
+            var powers = new[] { "BalloonBool", "KutuBool", "KamenBool", "RocketBool", "TimeStopBool" }
                 .Where(f => (bool)typeof(Player).GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(p))
                 .Append(p.Muteki.activeSelf ? "Muteki" : null).Where(f => f != null);
             var over = new[] { "StopButton", "HighScoreImage", "GameOver", "RePlayButton", "ReviewWindow" }.Where(n => GameObject.Find(n) != null);
