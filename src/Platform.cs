@@ -30,7 +30,7 @@ public class Platform : MonoBehaviour {
             {
                 collisionInfo.gameObject.GetComponent<AudioSource>().PlayOneShot(collisionInfo.gameObject.GetComponent<Player>().JumpSound);
                 canHit = false;
-                StartCoroutine("CanHitToFalse");
+                StartCoroutine("CanHitToTrue");
             }
             Instantiate(effectObject, collisionInfo.transform.position - new Vector3(0, 0.2f, 0), Quaternion.identity);
             Vector2 velocity = rb.velocity;
@@ -42,7 +42,7 @@ public class Platform : MonoBehaviour {
         }
     }
 
-    IEnumerator CanHitToFalse()
+    IEnumerator CanHitToTrue()
     {
         yield return new WaitForSeconds(0.3f);
         canHit = true;
