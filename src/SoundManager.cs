@@ -9,7 +9,7 @@ public class SoundManager : MonoBehaviour {
     public AudioClip battle;
     public AudioClip pvp;
 
-    AudioSource asources;
+    AudioSource audioSource;
     public AudioClip BtnSE;
     /// <summary>
     /// isTitleScene acts as a toggle: false means a game track may start, true means the title
@@ -25,7 +25,7 @@ public class SoundManager : MonoBehaviour {
         ReviewTime = ReviewWaitTime;
         // Kept across scene loads, so the volume and state carry over.
         DontDestroyOnLoad(this);
-       asources = GetComponent<AudioSource>();
+       audioSource = GetComponent<AudioSource>();
 	}
 
     void Update()
@@ -45,16 +45,16 @@ public class SoundManager : MonoBehaviour {
 
     void FixedUpdate () {
         // Without an AudioSource there is nothing to play, so no music logic runs.
-        if (!asources)
+        if (!audioSource)
         {
             return;
        }
         if (isFadeIn)
         {
-            if (asources.volume < 1.0f)
+            if (audioSource.volume < 1.0f)
             {
                 // Fades in from 0 to 1 over 3 s.
-                asources.volume += Time.deltaTime / 3f;
+                audioSource.volume += Time.deltaTime / 3f;
             }
             else
             {
@@ -71,11 +71,11 @@ public class SoundManager : MonoBehaviour {
                 {
                     if (SceneManager.GetActiveScene().name != "DoubleGame" && isTitleScene)
                     {
-                        asources.volume = 1.0f;
+                        audioSource.volume = 1.0f;
                         isFadeIn = false;
 
-                        asources.clip = normal;
-                        asources.Play();
+                        audioSource.clip = normal;
+                        audioSource.Play();
                         isTitleScene = false;
                     }
                 }
@@ -86,11 +86,11 @@ public class SoundManager : MonoBehaviour {
         {
             if (SceneManager.GetActiveScene().name == "DoubleGame")
             {
-                asources.volume = 0f;
+                audioSource.volume = 0f;
                 isFadeIn = true;
 
-                asources.clip = pvp;
-                asources.Play();
+                audioSource.clip = pvp;
+                audioSource.Play();
                 isTitleScene = true;
             }
         }
@@ -99,11 +99,11 @@ public class SoundManager : MonoBehaviour {
         {
             if (SceneManager.GetActiveScene().name == "EasyMode")
             {
-                asources.volume = 0f;
+                audioSource.volume = 0f;
                 isFadeIn = true;
 
-                asources.clip = battle;
-                asources.Play();
+                audioSource.clip = battle;
+                audioSource.Play();
                 isTitleScene = true;
             }
         }
