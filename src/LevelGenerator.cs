@@ -189,7 +189,7 @@ public class LevelGenerator : MonoBehaviour {
             // Platforms are only placed at x from minX to maxX; levelWidth is not used here.
             spawnPos.x = UnityEngine.Random.Range(minX, maxX);
             // The prefab must have a Platform component, or the next line throws.
-            GameObject platform = Instantiate(platformPrefab, spawnPos, Quaternion.identity) as GameObject;
+            GameObject platform = Instantiate(platformPrefab, spawnPos, Quaternion.identity);
             //ジャンプの高さを反映
             platform.GetComponent<Platform>().jumpForce = JumpSpeed;
             // save the y position of platform
@@ -218,44 +218,44 @@ public class LevelGenerator : MonoBehaviour {
                 //モードがダブルの時
                 if (PlayerPos.position.y > 370)
                 { //370メートル
-                    // The five weights are in the order set by PexIn; each row here adds up to
+                    // The five weights are in the order set by SetItemWeights; each row here adds up to
                     // 100, but only their ratio matters.
-                    PexIn("10", "30", "30", "20", "10");
+                    SetItemWeights("10", "30", "30", "20", "10");
                 }
                 else if (PlayerPos.position.y > 290)
                 { //290メートル
-                    PexIn("10", "30", "30", "20", "10");
+                    SetItemWeights("10", "30", "30", "20", "10");
                 }
                 else if (PlayerPos.position.y > 255)
                 { //255メートル
-                    PexIn("10", "30", "30", "20", "10");
+                    SetItemWeights("10", "30", "30", "20", "10");
                 }
                 else if (PlayerPos.position.y > 215)
                 { //215メートル
                     // A weight of zero means that item never drops in this band.
-                    PexIn("20", "40", "0", "40", "0");
+                    SetItemWeights("20", "40", "0", "40", "0");
                 }
                 else if (PlayerPos.position.y > 170)
                 { //170メートル
-                    PexIn("10", "20", "60", "10", "10");
+                    SetItemWeights("10", "20", "60", "10", "10");
                 }
                 else if (PlayerPos.position.y > 100)
                 { //100メートル
-                    PexIn("20", "30", "0", "30", "20");
+                    SetItemWeights("20", "30", "0", "30", "20");
                 }
                 else if (PlayerPos.position.y > 50)
                 { //50メートル
-                    PexIn("20", "0", "60", "20", "0");
+                    SetItemWeights("20", "0", "60", "20", "0");
                 }
                 else if (PlayerPos.position.y > 25)
                 { //25メートル
-                    PexIn("0", "50", "0", "40", "30");
+                    SetItemWeights("0", "50", "0", "40", "30");
                 }
                 else
                 { //0メートル
                     // Heights of zero or below use this lowest band too, so nakami is always set
                     // before MadeItem.
-                    PexIn("0", "20", "0", "30", "50");
+                    SetItemWeights("0", "20", "0", "30", "50");
                 }
             }
             else
@@ -263,39 +263,39 @@ public class LevelGenerator : MonoBehaviour {
                 //モードがシングルの時
                 if (PlayerPos.position.y > 420)
                 {  //420メートル
-                    PexIn("10", "30", "30", "20", "10");
+                    SetItemWeights("10", "30", "30", "20", "10");
                 }
                 else if (PlayerPos.position.y > 350)
                 {
-                    PexIn("10", "30", "30", "20", "10");
+                    SetItemWeights("10", "30", "30", "20", "10");
                 }
                 else if (PlayerPos.position.y > 290)
                 {
-                    PexIn("10", "30", "30", "20", "10");
+                    SetItemWeights("10", "30", "30", "20", "10");
                 }
                 else if (PlayerPos.position.y > 205)
                 {
-                    PexIn("20", "40", "0", "40", "0");
+                    SetItemWeights("20", "40", "0", "40", "0");
                 }
                 else if (PlayerPos.position.y > 155)
                 {
-                    PexIn("10", "20", "60", "10", "10");
+                    SetItemWeights("10", "20", "60", "10", "10");
                 }
                 else if (PlayerPos.position.y > 95)
                 {
-                    PexIn("20", "30", "0", "30", "20");
+                    SetItemWeights("20", "30", "0", "30", "20");
                 }
                 else if (PlayerPos.position.y > 50)
                 {
-                    PexIn("20", "0", "60", "20", "0");
+                    SetItemWeights("20", "0", "60", "20", "0");
                 }
                 else if (PlayerPos.position.y > 25)
                 {
-                    PexIn("0", "50", "0", "40", "30");
+                    SetItemWeights("0", "50", "0", "40", "30");
                 }
                 else
                 {
-                    PexIn("0", "20", "0", "30", "50");
+                    SetItemWeights("0", "20", "0", "30", "50");
                 }
             }
 
@@ -307,12 +307,12 @@ public class LevelGenerator : MonoBehaviour {
 
             // The item is spawned at this generator's position, and the next lines parent it and
             // move it just below the carrier object.
-            GameObject newTen = (GameObject)Instantiate(MadeItem(), transform.position, Quaternion.identity);
+            GameObject item = Instantiate(MadeItem(), transform.position, Quaternion.identity);
 
             // 生成したゲームオブジェクトを親に指定
-            newTen.transform.parent = doronObj.transform;
+            item.transform.parent = doronObj.transform;
             //親を中心に移動
-            newTen.transform.localPosition = new Vector3(0,-0.5f, 0);
+            item.transform.localPosition = new Vector3(0,-0.5f, 0);
 
             // 30秒後に破棄
             Destroy(doronObj, 30f);
@@ -321,7 +321,7 @@ public class LevelGenerator : MonoBehaviour {
     }
 
     //確率取得
-    public void PexIn(string a,string b,string c,string d,string e)
+    public void SetItemWeights(string a,string b,string c,string d,string e)
     {
         // The row order must match the items array: row i picks items[i].
         nakami = new string[,] { { "無敵", a }, { "風船", b }, {"タイマー", c},{"無慣性", d}, {"Roket", e}};

@@ -51,10 +51,10 @@ public class RuleTests : PlayTest
     public void MadeItem_WeightZeroNeverDrops_AllZeroGivesTheFirst()
     {
         Host.Start("Start");
-        Level.PexIn("0", "20", "0", "30", "50");
+        Level.SetItemWeights("0", "20", "0", "30", "50");
         var drops = Enumerable.Range(0, 300).Select(_ => Level.MadeItem().tag).Distinct().OrderBy(t => t);
         Assert.Equal(new[] { "balloon", "kutu", "roket" }, drops);
-        Level.PexIn("0", "0", "0", "0", "0");
+        Level.SetItemWeights("0", "0", "0", "0", "0");
         Assert.Same(Level.items[0], Level.MadeItem());
     }
 
