@@ -173,7 +173,7 @@ using UnityEngine.UI;
         if (KutuBool)
         {
             KutuPower = 1.5f;
-            CoolDownFunction(7f);
+            CoolDownFunction(TimeJump);
             Invoke("KutuBoolToFalse", TimeJump);
         }
 
@@ -181,7 +181,7 @@ using UnityEngine.UI;
         if (RocketBool)
         {
             GetComponent<SpriteRenderer>().sprite = currentCharacterImages[2];
-            CoolDownFunction(2f);
+            CoolDownFunction(TimeRocket);
             Invoke("RocketBoolToFalse", TimeRocket);
 
             // The first rocket step freezes physics for 0.1 s; after that the player is moved by
@@ -334,7 +334,7 @@ using UnityEngine.UI;
 
     void DieFunction()
     {
-        GameObject.Find("BGMManager").GetComponent<AudioSource>().volume = GameObject.Find("BGMManager").GetComponent<AudioSource>().volume = 0.5f;
+        GameObject.Find("BGMManager").GetComponent<AudioSource>().volume = 0.5f;
 
         // num 0 is the mode saved under "highscore", any other value the one saved under
         // "highscore2".
@@ -406,8 +406,7 @@ using UnityEngine.UI;
         if (count > 3 || canShowAd)
         {
             GameObject.Find("ADMANAGER").GetComponent<admob>().displayInterstitial();
-            admob adm = GameObject.Find("ADMANAGER").GetComponent<admob>();
-            adm.ShowInterstitial();
+            GameObject.Find("ADMANAGER").GetComponent<admob>().ShowInterstitial();
             PlayerPrefs.SetInt("loseCounter", 0);
             print("5sshowad Test^^^^^^^^^");
         }
